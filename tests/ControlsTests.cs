@@ -34,6 +34,26 @@ namespace DownloadSystem.Tests
             return false;
         }
 
+        private static int Brightness(Color c)
+        {
+            return c.R + c.G + c.B;
+        }
+
+        // Whether the row holds a light pixel away from the edges.
+        private static bool RowLit(Bitmap bmp, int y)
+        {
+            for (int x = 10; x < bmp.Width - 10; x++)
+                if (bmp.GetPixel(x, y).R > 200) return true;
+            return false;
+        }
+
+        // Raises a protected mouse event of the control, as the mouse would.
+        private static void Mouse(Control c, string handler)
+        {
+            typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(c, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+        }
+
         [Fact]
         public void GetFolderPathRedirectsOneDriveAndCreatesMissingFolders()
         {
@@ -117,10 +137,6 @@ namespace DownloadSystem.Tests
                 Assert.True(Holds(bmp, 2 * h + 9, 2 * h + 19, Color.Black));
             }
         }
-            private static int Brightness(Color c)
-        {
-            return c.R + c.G + c.B;
-        }
 
         [Fact]
         public void BtnPlusDrawsPushedBevelWhileDownAndTextOnItsLines()
@@ -129,18 +145,16 @@ namespace DownloadSystem.Tests
             {
                 BtnPlus btn = frm.Controls.OfType<BtnPlus>().Single();
                 int w = btn.Width, h = btn.Height, back = Brightness(btn.BackColor);
-                MethodInfo raise = typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance);
-                var args = new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0);
 
                 // Normal: light top-left, dark bottom-right; pushed: dark top-left only.
                 Bitmap normal = Draw(btn);
                 Assert.True(Brightness(normal.GetPixel(3, h / 2)) > back);
                 Assert.True(Brightness(normal.GetPixel(w - 3, h / 2)) < back);
-                raise.Invoke(btn, new object[] { args });
+                Mouse(btn, "OnMouseDown");
                 Bitmap pushed = Draw(btn);
                 Assert.True(Brightness(pushed.GetPixel(3, h / 2)) < back);
                 Assert.Equal(back, Brightness(pushed.GetPixel(w - 3, h / 2)));
-                typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(btn, new object[] { args });
+                Mouse(btn, "OnMouseUp");
                 Assert.Equal(normal.GetPixel(3, h / 2), Draw(btn).GetPixel(3, h / 2));
 
                 // Each line of the Text is a band of its own.
@@ -158,13 +172,6 @@ namespace DownloadSystem.Tests
                 Assert.Equal(disabled.GetPixel(10, 4), disabled.GetPixel(w - 3, h / 2));
                 Assert.NotEqual(btn.BackColor.ToArgb(), disabled.GetPixel(10, 4).ToArgb());
             }
-        }
-
-        private static bool RowLit(Bitmap bmp, int y)
-        {
-            for (int x = 10; x < bmp.Width - 10; x++)
-                if (bmp.GetPixel(x, y).R > 200) return true;
-            return false;
         }
     }
 }
