@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Windows.Forms;
 using Xunit;
 
 // The forms share one X display, so the tests run one at a time.
