@@ -39,14 +39,6 @@ namespace DownloadSystem.Tests
             return c.R + c.G + c.B;
         }
 
-        // Whether the row holds a light pixel away from the edges.
-        private static bool RowLit(Bitmap bmp, int y)
-        {
-            for (int x = 10; x < bmp.Width - 10; x++)
-                if (bmp.GetPixel(x, y).R > 200) return true;
-            return false;
-        }
-
         // Raises a protected mouse event of the control, as the mouse would.
         private static void Mouse(Control c, string handler)
         {
@@ -161,7 +153,7 @@ namespace DownloadSystem.Tests
                 int bands = 0;
                 for (int y = 1; y < h; y++)
                 {
-                    if (RowLit(normal, y) && !RowLit(normal, y - 1)) bands++;
+                    if (Holds(normal, y, y + 1, Color.White) && !Holds(normal, y - 1, y, Color.White)) bands++;
                 }
                 Assert.Equal(2, bands);
 
