@@ -25,10 +25,10 @@ namespace DownloadSystem
         protected override void OnPaint(PaintEventArgs pe)
         {
             base.OnPaint(pe);
-            // The size comes from ClipRectangle, so a partial repaint lays out the bevel and text
-            // against the dirty area, not the whole button.
-            int w = pe.ClipRectangle.Width;
-            int h = pe.ClipRectangle.Height;
+            // The size comes from the whole button, not the dirty area, so a partial repaint lays
+            // out the bevel and text as a full one does.
+            int w = this.ClientRectangle.Width;
+            int h = this.ClientRectangle.Height;
             Color colorFocused = this.Focused ? Color.FromArgb(0, 168, 255) : Color.FromArgb(20, 25, 32);
             // The clear colour leaves a 2 px outer frame that acts as the focus ring.
             pe.Graphics.Clear(colorFocused);
@@ -98,7 +98,7 @@ namespace DownloadSystem
                 if (lines.Length == 0) return;
 
                 // 上下のマージンを引いた有効な高さを行数で割り、1行あたりのベースサイズを計算
-                int foldH = (pe.ClipRectangle.Height - 12) / lines.Length;
+                int foldH = (h - 12) / lines.Length;
                 if (foldH < 6) foldH = 6; // 最小フォントサイズの下限
 
                 int calcH = Math.Min(foldH, MaxH);

@@ -67,10 +67,10 @@ namespace DownloadSystem
                         return;
                     }
                 }
-                catch { }
+                catch (Exception ex) { MessageBox.Show(ex.Message); }
 
-                // Reached when the copy fails or the file is missing; the process then ends
-                // without showing a window.
+                // Reached when the copy fails, after its error is shown, or the file is missing;
+                // the process then ends.
                 Application.Exit();
             }
             else Application.Run(new FrmMain());
@@ -108,7 +108,6 @@ namespace DownloadSystem
                             try
                             {
                                 allProcs[i].CloseMainWindow();
-                                allProcs[i].Close();
                             }
                             catch { }
                             try

@@ -74,36 +74,36 @@ namespace DownloadSystem
 
             if (this.Parent?.BackgroundImage != null)
             {
-                e.Graphics.DrawImage(this.Parent.BackgroundImage, e.ClipRectangle, this.Bounds, GraphicsUnit.Pixel);
+                e.Graphics.DrawImage(this.Parent.BackgroundImage, this.ClientRectangle, this.Bounds, GraphicsUnit.Pixel);
             }
 
             // For example, Value 30 of Max 100 on a 300 px width gives 90 px of fill.
-            int wX = (int)((_Value / _Max) * e.ClipRectangle.Width);
+            int wX = (int)((_Value / _Max) * this.ClientRectangle.Width);
             if (pnl.BackgroundImage != null)
             {
                 // Narrow bars stretch the whole 200 px row. Wider ones draw 100 px end caps and
                 // stretch a single 1 px middle column across width-199, which overlaps the caps by
                 // 1 px to avoid a seam.
-                if (e.ClipRectangle.Width < 250)
+                if (this.ClientRectangle.Width < 250)
                 {
-                    e.Graphics.DrawImage(pnl.BackgroundImage, new Rectangle(0, 0, e.ClipRectangle.Width, e.ClipRectangle.Height), new Rectangle(0, 0, 200, 25), GraphicsUnit.Pixel);
+                    e.Graphics.DrawImage(pnl.BackgroundImage, new Rectangle(0, 0, this.ClientRectangle.Width, this.ClientRectangle.Height), new Rectangle(0, 0, 200, 25), GraphicsUnit.Pixel);
                     // The fill row is drawn between the background and the overlay row, so the
                     // overlay sits on top of the gauge; this order must be kept.
-                    e.Graphics.DrawImage(pnl.BackgroundImage, new Rectangle(0, 0, wX, e.ClipRectangle.Height), new Rectangle(0, 50, 200, 25), GraphicsUnit.Pixel);
-                    e.Graphics.DrawImage(pnl.BackgroundImage, new Rectangle(0, 0, e.ClipRectangle.Width, e.ClipRectangle.Height), new Rectangle(0, 25, 200, 25), GraphicsUnit.Pixel);
+                    e.Graphics.DrawImage(pnl.BackgroundImage, new Rectangle(0, 0, wX, this.ClientRectangle.Height), new Rectangle(0, 50, 200, 25), GraphicsUnit.Pixel);
+                    e.Graphics.DrawImage(pnl.BackgroundImage, new Rectangle(0, 0, this.ClientRectangle.Width, this.ClientRectangle.Height), new Rectangle(0, 25, 200, 25), GraphicsUnit.Pixel);
                 }
                 else
                 {
                     //ゲージ表示は　明色->背景暗色
-                    e.Graphics.DrawImage(pnl.BackgroundImage, new Rectangle(0, 0, 100, e.ClipRectangle.Height), new Rectangle(0, 0, 100, 25), GraphicsUnit.Pixel);
-                    e.Graphics.DrawImage(pnl.BackgroundImage, new Rectangle(e.ClipRectangle.Width - 100, 0, 100, e.ClipRectangle.Height), new Rectangle(100, 0, 100, 25), GraphicsUnit.Pixel);
-                    e.Graphics.DrawImage(pnl.BackgroundImage, new Rectangle(100, 0, e.ClipRectangle.Width - 199, e.ClipRectangle.Height), new Rectangle(100, 0, 1, 25), GraphicsUnit.Pixel);
+                    e.Graphics.DrawImage(pnl.BackgroundImage, new Rectangle(0, 0, 100, this.ClientRectangle.Height), new Rectangle(0, 0, 100, 25), GraphicsUnit.Pixel);
+                    e.Graphics.DrawImage(pnl.BackgroundImage, new Rectangle(this.ClientRectangle.Width - 100, 0, 100, this.ClientRectangle.Height), new Rectangle(100, 0, 100, 25), GraphicsUnit.Pixel);
+                    e.Graphics.DrawImage(pnl.BackgroundImage, new Rectangle(100, 0, this.ClientRectangle.Width - 199, this.ClientRectangle.Height), new Rectangle(100, 0, 1, 25), GraphicsUnit.Pixel);
                     //ゲージ表示チェック
-                    e.Graphics.DrawImage(pnl.BackgroundImage, new Rectangle(0, 0, wX, e.ClipRectangle.Height), new Rectangle(0, 50, 200, 25), GraphicsUnit.Pixel);
+                    e.Graphics.DrawImage(pnl.BackgroundImage, new Rectangle(0, 0, wX, this.ClientRectangle.Height), new Rectangle(0, 50, 200, 25), GraphicsUnit.Pixel);
                     //ゲージ表示:明色
-                    e.Graphics.DrawImage(pnl.BackgroundImage, new Rectangle(0, 0, 100, e.ClipRectangle.Height), new Rectangle(0, 25, 100, 25), GraphicsUnit.Pixel);
-                    e.Graphics.DrawImage(pnl.BackgroundImage, new Rectangle(e.ClipRectangle.Width - 100, 0, 100, e.ClipRectangle.Height), new Rectangle(100, 25, 100, 25), GraphicsUnit.Pixel);
-                    e.Graphics.DrawImage(pnl.BackgroundImage, new Rectangle(100, 0, e.ClipRectangle.Width - 199, e.ClipRectangle.Height), new Rectangle(100, 25, 1, 25), GraphicsUnit.Pixel);
+                    e.Graphics.DrawImage(pnl.BackgroundImage, new Rectangle(0, 0, 100, this.ClientRectangle.Height), new Rectangle(0, 25, 100, 25), GraphicsUnit.Pixel);
+                    e.Graphics.DrawImage(pnl.BackgroundImage, new Rectangle(this.ClientRectangle.Width - 100, 0, 100, this.ClientRectangle.Height), new Rectangle(100, 25, 100, 25), GraphicsUnit.Pixel);
+                    e.Graphics.DrawImage(pnl.BackgroundImage, new Rectangle(100, 0, this.ClientRectangle.Width - 199, this.ClientRectangle.Height), new Rectangle(100, 25, 1, 25), GraphicsUnit.Pixel);
                 }
             }
 
@@ -117,7 +117,7 @@ namespace DownloadSystem
                 {
                     sf.Alignment = StringAlignment.Center;
                     sf.LineAlignment = StringAlignment.Center;
-                    e.Graphics.DrawString(this.Text, this.Font, brush, e.ClipRectangle, sf);
+                    e.Graphics.DrawString(this.Text, this.Font, brush, this.ClientRectangle, sf);
                 }
             }
             base.OnPaint(e);

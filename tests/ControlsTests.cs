@@ -46,6 +46,24 @@ namespace DownloadSystem.Tests
                 .Invoke(c, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
         }
 
+        // Whether a repaint of the right half alone, as when a window uncovers it, draws there what
+        // the full paint drew.
+        private static bool RepaintsHalfAsWhole(Control c)
+        {
+            Bitmap full = Draw(c), part = Draw(c);
+            var half = new Rectangle(c.Width / 2, 0, c.Width - c.Width / 2, c.Height);
+            using (Graphics g = Graphics.FromImage(part))
+            {
+                g.SetClip(half);
+                typeof(Control).GetMethod("OnPaint", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(c, new object[] { new PaintEventArgs(g, half) });
+            }
+            for (int y = 0; y < c.Height; y++)
+                for (int x = 0; x < c.Width; x++)
+                    if (full.GetPixel(x, y) != part.GetPixel(x, y)) return false;
+            return true;
+        }
+
         [Fact]
         public void GetFolderPathRedirectsOneDriveAndCreatesMissingFolders()
         {
@@ -84,6 +102,7 @@ namespace DownloadSystem.Tests
                     Assert.True(Near(Fill, bmp.GetPixel(wX - 3, 12)));
                     Assert.True(Near(Back, bmp.GetPixel(wX + 3, 12)));
                     Assert.True(Near(Back, bmp.GetPixel(width - 3, 12)));
+                    Assert.True(RepaintsHalfAsWhole(prg));
                 }
             }
             using (var prg = new UcProgess { Size = new Size(200, 25) })
@@ -140,6 +159,7 @@ namespace DownloadSystem.Tests
 
                 // Normal: light top-left, dark bottom-right; pushed: dark top-left only.
                 Bitmap normal = Draw(btn);
+                Assert.True(RepaintsHalfAsWhole(btn));
                 Assert.True(Brightness(normal.GetPixel(3, h / 2)) > back);
                 Assert.True(Brightness(normal.GetPixel(w - 3, h / 2)) < back);
                 Mouse(btn, "OnMouseDown");

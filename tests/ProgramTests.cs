@@ -16,12 +16,15 @@ namespace DownloadSystem.Tests
             Directory.Delete(tmp, true);
         }
 
-        // A copy of sleep under the given name, so that it shows under that process name.
+        // A copy of sleep under the given name, so that it shows under that process name. It ignores
+        // the close request (SIGTERM under Mono), so only a kill ends it.
         private Process StartNamed(string name)
         {
             string path = Path.Combine(Directory.CreateDirectory(Path.Combine(tmp, "bin")).FullName, name);
             File.Copy("/bin/sleep", path, true);
-            return Process.Start(new ProcessStartInfo(path, "60") { UseShellExecute = false });
+            Process p = Process.Start(new ProcessStartInfo("sh", "-c 'trap \"\" TERM; exec \"" + path + "\" 60'") { UseShellExecute = false });
+            Within(() => File.ReadAllText("/proc/" + p.Id + "/cmdline").StartsWith(path));
+            return p;
         }
 
         // The built exe with libuser32.so beside it, started as a user starts it; with the install
