@@ -93,8 +93,14 @@ namespace DownloadSystem
                 for (var i = 0; i < allProcs.Length; i++)
                 {
                     // Names are lower-cased and stripped of spaces on both sides, so
-                    // "TOOLS-Launcher" also matches "tools - launcher".
-                    string name = allProcs[i].ProcessName.ToLower().Replace(" ", "");
+                    // "TOOLS-Launcher" also matches "tools - launcher". A process that ends during
+                    // the scan has no name left and is skipped, so the rest are still checked.
+                    string name;
+                    try
+                    {
+                        name = allProcs[i].ProcessName.ToLower().Replace(" ", "");
+                    }
+                    catch { continue; }
                     foreach (string nz in namePrc)
                     {
                         string filter = nz.ToLower().Replace(" ", "");
