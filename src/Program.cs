@@ -47,7 +47,7 @@ namespace DownloadSystem
             var exeP = exe.Directory.FullName + "\\" + "prirabex.exe";
             // Suite windows and processes are closed before the self-copy, so none of them is
             // still running when the desktop copy starts.
-            GetProcessesByFileName();
+            CloseSuiteProcesses();
             // The check is case-insensitive on the path because it is upper-cased first; a sibling
             // prirabex.exe also counts as being in the install folder.
             if (exe.FullName.ToUpper().Contains("C:\\PRIRABEX202") || File.Exists(exeP))
@@ -75,7 +75,7 @@ namespace DownloadSystem
             }
             else Application.Run(new FrmMain());
         }
-        public static void GetProcessesByFileName()
+        public static void CloseSuiteProcesses()
         {
             try
             {

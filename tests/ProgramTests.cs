@@ -71,14 +71,14 @@ namespace DownloadSystem.Tests
         }
 
         [Fact]
-        public void GetProcessesByFileNameEndsSuiteProcessesOnly()
+        public void CloseSuiteProcessesEndsListedProcessesOnly()
         {
             // Case and spaces are ignored, and a name that holds a suite name counts.
             Process suite = StartNamed("my Tano Base");
             Process other = StartNamed("sleeper");
             try
             {
-                Program.GetProcessesByFileName();
+                Program.CloseSuiteProcesses();
                 Assert.True(suite.WaitForExit(5000));
                 Assert.False(other.WaitForExit(500));
             }
