@@ -101,9 +101,9 @@ namespace DownloadSystem
                         name = allProcs[i].ProcessName.ToLower().Replace(" ", "");
                     }
                     catch { continue; }
-                    foreach (string nz in namePrc)
+                    foreach (string entry in namePrc)
                     {
-                        string filter = nz.ToLower().Replace(" ", "");
+                        string filter = entry.ToLower().Replace(" ", "");
                         // Contains is a substring match, so any process whose name includes a
                         // listed entry is closed too.
                         if (name.Contains(filter))
