@@ -69,15 +69,15 @@ namespace DownloadSystem
             if (this.Parent?.BackgroundImage != null)
             {
                 //親の背景画像を切り出して描画
-                RectangleF rcSrc = new RectangleF(e.Bounds.X, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height);
+                RectangleF rcDest = new RectangleF(e.Bounds.X, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height);
 
                 //BackGround
-                RectangleF rcBack = rcSrc;
+                RectangleF rcBack = rcDest;
                 // The source rectangle is shifted by this control's position within the parent, so
                 // the parent's image lines up behind each row as if the list were transparent.
                 rcBack.Offset(this.Bounds.X, this.Bounds.Y);
 
-                e.Graphics.DrawImage(this.Parent.BackgroundImage, rcSrc, rcBack, GraphicsUnit.Pixel);
+                e.Graphics.DrawImage(this.Parent.BackgroundImage, rcDest, rcBack, GraphicsUnit.Pixel);
 
             }
             else
