@@ -39,11 +39,17 @@ namespace DownloadSystem.Tests
             return c.R + c.G + c.B;
         }
 
+        // Calls a protected event method of the control, as Windows Forms would.
+        private static void Raise(Control c, string handler, EventArgs e)
+        {
+            typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(c, new object[] { e });
+        }
+
         // Raises a protected mouse event of the control, as the mouse would.
         private static void Mouse(Control c, string handler)
         {
-            typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(c, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+            Raise(c, handler, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
         }
 
         // Whether a repaint of the right half alone, as when a window uncovers it, draws there what
@@ -55,8 +61,7 @@ namespace DownloadSystem.Tests
             using (Graphics g = Graphics.FromImage(part))
             {
                 g.SetClip(half);
-                typeof(Control).GetMethod("OnPaint", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(c, new object[] { new PaintEventArgs(g, half) });
+                Raise(c, "OnPaint", new PaintEventArgs(g, half));
             }
             for (int y = 0; y < c.Height; y++)
                 for (int x = 0; x < c.Width; x++)
